@@ -108,7 +108,7 @@ public class Cell : MonoBehaviour
 		SetEmpty();
 		IsMegring = false;
 		// Killing the tween keeps a running scale animation from overriding the reset scale.
-		SpriteRender.DOKill();
+		SpriteRender.transform.DOKill();
 		SpriteRender.transform.localScale = Vector3.one;
 	}
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Block : MonoBehaviour
+{
+	public int Index;
+}

@@ -1,0 +1,5 @@
+public enum CellType
+{
+	None,
+	Number
+}
