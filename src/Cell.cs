@@ -272,7 +272,7 @@ public class Cell : MonoBehaviour
 				UpdateSprite();
 				EffectPool.Pool.Despawn(mergeEffect);
 			});
-		}, setTimeScale: true);
+		}, ignoreTimeScale: true);
 	}
 
 	public void MergeToCell(Cell cell)
@@ -292,7 +292,7 @@ public class Cell : MonoBehaviour
 				IsMegring = false;
 			});
 			SetEmpty();
-		}, setTimeScale: true);
+		}, ignoreTimeScale: true);
 	}
 
 	public void UpdateSprite()

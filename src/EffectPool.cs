@@ -28,7 +28,7 @@ public class EffectPool : MonoBehaviour
 		DOVirtual.DelayedCall(0.5f, delegate
 		{
 			Keep(effect, _mergeEffects2);
-		}, setTimeScale: true);
+		}, ignoreTimeScale: true);
 		return effect;
 	}
 

@@ -86,6 +86,6 @@ namespace DG.Tweening
 
 	public static class DOVirtual
 	{
-		public static Tween DelayedCall(float delay, Action callback, bool setTimeScale = true) => new Tween(null, delay, null).OnComplete(callback);
+		public static Tween DelayedCall(float delay, Action callback, bool ignoreTimeScale = true) => new Tween(null, delay, null).OnComplete(callback);
 	}
 }
