@@ -1,4 +1,4 @@
-using System;
+using System.Collections.Generic;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
@@ -131,7 +131,7 @@ public class Cell : MonoBehaviour
 			// The sprite is copied before SetEmpty clears it.
 			mergeEffect.GetComponent<SpriteRenderer>().sprite = SpriteRender.sprite;
 			SetEmpty();
-			mergeEffect.position = base.transform.position;
+			mergeEffect.position = transform.position;
 			mergeEffect.localScale = Vector3.one;
 			mergeEffect.SetParent(GameController.Instance.GridController.Trans);
 			mergeEffect.DOLocalMove(Top.transform.localPosition, 0.2f).OnComplete(delegate
@@ -169,7 +169,7 @@ public class Cell : MonoBehaviour
 		bool result = false;
 		bool flag = false;
 		int num = 0;
-		global::System.Collections.Generic.List<Cell> list = new global::System.Collections.Generic.List<Cell>();
+		List<Cell> list = new List<Cell>();
 		if (Left != null && Left.Type == CellType.Number && Left.BlockIndex == BlockIndex && !Left.IsMegring && !IsMegring)
 		{
 			num++;
@@ -263,7 +263,7 @@ public class Cell : MonoBehaviour
 				GameController.Instance.GridController.SubTargetPosition(0.15f);
 			});
 			Transform mergeEffect = EffectPool.Instance.GetMergeEffect1();
-			mergeEffect.position = base.transform.position;
+			mergeEffect.position = transform.position;
 			mergeEffect.SetParent(GameController.Instance.GridController.Trans);
 			mergeEffect.GetComponent<SpriteRenderer>().sprite = SpriteRender.sprite;
 			mergeEffect.localScale = Vector3.one;
@@ -283,7 +283,7 @@ public class Cell : MonoBehaviour
 			Transform mergeEffect = EffectPool.Instance.GetMergeEffect1();
 			// The sprite is read before SetEmpty below clears it.
 			mergeEffect.GetComponent<SpriteRenderer>().sprite = SpriteRender.sprite;
-			mergeEffect.position = base.transform.position;
+			mergeEffect.position = transform.position;
 			mergeEffect.localScale = Vector3.one;
 			mergeEffect.SetParent(GameController.Instance.GridController.Trans);
 			mergeEffect.DOLocalMove(cell.transform.localPosition, 0.2f).OnComplete(delegate
