@@ -134,7 +134,7 @@ public class Cell : MonoBehaviour
 			mergeEffect.position = transform.position;
 			mergeEffect.localScale = Vector3.one;
 			mergeEffect.SetParent(GameController.Instance.GridController.Trans);
-			mergeEffect.DOLocalMove(Top.transform.localPosition, 0.2f).OnComplete(delegate
+			mergeEffect.DOLocalMove(Top.transform.localPosition, TimeToMerge).OnComplete(delegate
 			{
 				EffectPool.Pool.Despawn(mergeEffect);
 				Top.UpdateSprite();
@@ -267,7 +267,7 @@ public class Cell : MonoBehaviour
 			mergeEffect.SetParent(GameController.Instance.GridController.Trans);
 			mergeEffect.GetComponent<SpriteRenderer>().sprite = SpriteRender.sprite;
 			mergeEffect.localScale = Vector3.one;
-			mergeEffect.DOScale(1.1f, 0.2f).SetEase(Ease.OutBack, 10f).OnComplete(delegate
+			mergeEffect.DOScale(1.1f, TimeToMerge).SetEase(Ease.OutBack, 10f).OnComplete(delegate
 			{
 				UpdateSprite();
 				EffectPool.Pool.Despawn(mergeEffect);
@@ -286,7 +286,7 @@ public class Cell : MonoBehaviour
 			mergeEffect.position = transform.position;
 			mergeEffect.localScale = Vector3.one;
 			mergeEffect.SetParent(GameController.Instance.GridController.Trans);
-			mergeEffect.DOLocalMove(cell.transform.localPosition, 0.2f).OnComplete(delegate
+			mergeEffect.DOLocalMove(cell.transform.localPosition, TimeToMerge).OnComplete(delegate
 			{
 				EffectPool.Pool.Despawn(mergeEffect);
 				IsMegring = false;
