@@ -167,36 +167,36 @@ public class Cell : MonoBehaviour
 	public bool CheckMerge()
 	{
 		bool result = false;
-		bool flag = false;
-		int num = 0;
-		List<Cell> list = new List<Cell>();
+		bool sideMatch = false;
+		int numMatch = 0;
+		List<Cell> matches = new List<Cell>();
 		if (Left != null && Left.Type == CellType.Number && Left.BlockIndex == BlockIndex && !Left.IsMegring && !IsMegring)
 		{
-			num++;
-			flag = true;
-			list.Add(Left);
+			numMatch++;
+			sideMatch = true;
+			matches.Add(Left);
 		}
 		if (Right != null && Right.Type == CellType.Number && Right.BlockIndex == BlockIndex && !Right.IsMegring && !IsMegring)
 		{
-			num++;
-			flag = true;
-			list.Add(Right);
+			numMatch++;
+			sideMatch = true;
+			matches.Add(Right);
 		}
 		if (Top != null && Top.Type == CellType.Number && Top.BlockIndex == BlockIndex && !Top.IsMegring && !IsMegring)
 		{
-			num++;
-			list.Add(Top);
+			numMatch++;
+			matches.Add(Top);
 		}
 		// Cells already at MaxMerge never merge, and the call reports no merge.
 		if (BlockIndex < GameController.MaxMerge)
 		{
-			if (flag)
+			if (sideMatch)
 			{
-				if (num == 1)
+				if (numMatch == 1)
 				{
 					AddMergeValue(1);
 				}
-				else if (num == 2)
+				else if (numMatch == 2)
 				{
 					AddMergeValue(2);
 				}
@@ -205,14 +205,14 @@ public class Cell : MonoBehaviour
 					// Three matches raise the index by 3, so index 2 becomes 5.
 					AddMergeValue(3);
 				}
-				foreach (Cell item in list)
+				foreach (Cell match in matches)
 				{
-					item.MergeToCell(this);
+					match.MergeToCell(this);
 				}
 				MergeCell();
 				result = true;
 			}
-			else if (num > 0)
+			else if (numMatch > 0)
 			{
 				Top.AddMergeValue(1);
 				MergeToCell(Top);
