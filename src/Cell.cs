@@ -306,7 +306,7 @@ public class Cell : MonoBehaviour
 	{
 		if (Type == CellType.Number)
 		{
-				UpdateSprite();
+			UpdateSprite();
 		}
 		else
 		{
